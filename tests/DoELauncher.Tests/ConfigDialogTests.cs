@@ -65,7 +65,7 @@ namespace DoELauncher.Tests
                 Assert.Equal(new[] { "BattleThemeExten|BattleThemeExtended.ogg" }, music.Items.Cast<string>());
                 // With nothing selected Remover does nothing.
                 Ui.Find<Button>(dlg, "Remover").PerformClick();
-                Assert.Equal(1, music.Items.Count);
+                Assert.Single(music.Items);
                 music.SelectedIndex = 0;
                 Ui.Find<Button>(dlg, "Remover").PerformClick();
                 Assert.Empty(music.Items);
