@@ -14,6 +14,7 @@ namespace DoELauncher
         /// The launcher's folder: DoE.exe and the files ConfigDialog writes live here.
         /// </summary>
         private readonly string _dir = AppDomain.CurrentDomain.BaseDirectory;
+        private string Game { get { return Path.Combine(_dir, "DoE.exe"); } }
         private readonly Bitmap _bg = Res.Img("DoELauncher.bg.png");
         private readonly ArtButton _play;
         private readonly ArtButton[] _buttons;
@@ -36,7 +37,7 @@ namespace DoELauncher
 
             Bitmap art = Res.Img("DoELauncher.button.png");
             // Without DoE.exe beside the launcher JOGAR is dimmed and never reports a hit.
-            _play = new ArtButton { Text = "JOGAR", Img = art, Bounds = new Rectangle(290, 280, 220, 46), OnClick = Play, Enabled = File.Exists(Path.Combine(_dir, "DoE.exe")) };
+            _play = new ArtButton { Text = "JOGAR", Img = art, Bounds = new Rectangle(290, 280, 220, 46), OnClick = Play, Enabled = File.Exists(Game) };
             _buttons = new[]
             {
                 _play,
@@ -47,7 +48,7 @@ namespace DoELauncher
 
         private void Play()
         {
-            Process.Start(new ProcessStartInfo(Path.Combine(_dir, "DoE.exe")) { WorkingDirectory = _dir, UseShellExecute = false });
+            Process.Start(new ProcessStartInfo(Game) { WorkingDirectory = _dir, UseShellExecute = false });
             Close();
         }
 
