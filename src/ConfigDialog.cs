@@ -61,7 +61,7 @@ namespace DoELauncher
 
         private Panel Group(string title, int x, int y, int w, int h)
         {
-            var p = new Panel { Bounds = new Rectangle(x, y, w, h), BackColor = Color.FromArgb(30, 23, 16) };
+            var p = new Panel { Bounds = new Rectangle(x, y, w, h), BackColor = Theme.FieldBg };
             p.Paint += (s, e) =>
             {
                 var c = (Control)s;
@@ -76,7 +76,7 @@ namespace DoELauncher
 
         private RadioButton Radio(Control parent, string text, int x, int y)
         {
-            var rb = new RadioButton { Text = text, ForeColor = Theme.Paper, BackColor = Color.FromArgb(30, 23, 16), Font = Theme.Sans, AutoSize = true, Location = new Point(x, y) };
+            var rb = new RadioButton { Text = text, ForeColor = Theme.Paper, BackColor = Theme.FieldBg, Font = Theme.Sans, AutoSize = true, Location = new Point(x, y) };
             parent.Controls.Add(rb);
             return rb;
         }
@@ -90,7 +90,7 @@ namespace DoELauncher
 
         private Label Lab(Control parent, string text, int x, int y)
         {
-            var l = new Label { Text = text, ForeColor = Theme.Paper, BackColor = Color.FromArgb(30, 23, 16), Font = Theme.Sans, AutoSize = true, Location = new Point(x, y) };
+            var l = new Label { Text = text, ForeColor = Theme.Paper, BackColor = Theme.FieldBg, Font = Theme.Sans, AutoSize = true, Location = new Point(x, y) };
             parent.Controls.Add(l);
             return l;
         }
