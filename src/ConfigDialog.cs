@@ -37,8 +37,8 @@ namespace DoELauncher
 
         private readonly string _dir = AppDomain.CurrentDomain.BaseDirectory;
 
-        private Point _dFrom;
-        private bool _dDrag;
+        private Point _dragFrom;
+        private bool _dragging;
 
         // estado dos grupos de opção (índice do array == valor gravado)
         private readonly RadioButton[] _res = new RadioButton[10];
@@ -293,17 +293,17 @@ namespace DoELauncher
         protected override void OnMouseDown(MouseEventArgs e)
         {
             // Dragging starts only in the top 30-pixel strip, where the title is drawn.
-            if (e.Button == MouseButtons.Left && e.Y < 30) { _dDrag = true; _dFrom = e.Location; }
+            if (e.Button == MouseButtons.Left && e.Y < 30) { _dragging = true; _dragFrom = e.Location; }
             base.OnMouseDown(e);
         }
         protected override void OnMouseMove(MouseEventArgs e)
         {
             // e is relative to the form, so the offset from the grab point is how far the form
             // must move. The grab point stays under the cursor.
-            if (_dDrag) Location = new Point(Location.X + e.X - _dFrom.X, Location.Y + e.Y - _dFrom.Y);
+            if (_dragging) Location = new Point(Location.X + e.X - _dragFrom.X, Location.Y + e.Y - _dragFrom.Y);
             base.OnMouseMove(e);
         }
-        protected override void OnMouseUp(MouseEventArgs e) { _dDrag = false; base.OnMouseUp(e); }
+        protected override void OnMouseUp(MouseEventArgs e) { _dragging = false; base.OnMouseUp(e); }
         #endregion
     }
 }

@@ -20,8 +20,8 @@ namespace DoELauncher
         private readonly ArtButton[] _buttons;
         private ArtButton _down;
 
-        private Point _dFrom;
-        private bool _dDrag;
+        private Point _dragFrom;
+        private bool _dragging;
 
         public LauncherForm()
         {
@@ -90,13 +90,13 @@ namespace DoELauncher
                 _down = At(e.Location);
                 if (_down != null) { _down.Press = true; Invalidate(); }
                 // Dragging starts only in the top 30-pixel strip, as in ConfigDialog.
-                else if (e.Y < 30) { _dDrag = true; _dFrom = e.Location; }
+                else if (e.Y < 30) { _dragging = true; _dragFrom = e.Location; }
             }
             base.OnMouseDown(e);
         }
         protected override void OnMouseMove(MouseEventArgs e)
         {
-            if (_dDrag) Location = new Point(Location.X + e.X - _dFrom.X, Location.Y + e.Y - _dFrom.Y);
+            if (_dragging) Location = new Point(Location.X + e.X - _dragFrom.X, Location.Y + e.Y - _dragFrom.Y);
             foreach (ArtButton b in _buttons)
             {
                 bool hover = b.Hit(e.Location);
@@ -106,7 +106,7 @@ namespace DoELauncher
         }
         protected override void OnMouseUp(MouseEventArgs e)
         {
-            _dDrag = false;
+            _dragging = false;
             ArtButton down = _down;
             _down = null;
             if (down != null)
