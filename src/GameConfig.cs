@@ -98,8 +98,7 @@ namespace DoELauncher
             try
             {
                 if (!File.Exists(path)) return;
-                string[] lines = File.ReadAllLines(path);
-                foreach (string line in lines)
+                foreach (string line in File.ReadAllLines(path))
                 {
                     string l = line.TrimEnd();
                     if (l.Length == 0) continue;
